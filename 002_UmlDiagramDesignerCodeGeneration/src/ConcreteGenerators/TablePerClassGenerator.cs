@@ -1,0 +1,6 @@
+namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
+{
+    public partial class TablePerClassGenerator : TableGeneratorBase
+    {
+    }
+}

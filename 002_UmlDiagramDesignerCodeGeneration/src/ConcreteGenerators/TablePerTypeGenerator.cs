@@ -1,0 +1,233 @@
+using UmlDiagramDesigner.CodeGeneration.Contracts;
+using UmlDiagramDesigner.Core;
+using UmlDiagramDesigner.Core.Enums;
+using UmlDiagramDesigner.Data;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
+{
+    /// <summary>
+    /// Gives every class its own table. Parent tables carry a column for each child's primary key.
+    /// </summary>
+    public class TablePerTypeGenerator : TableGeneratorBase
+    {
+        public TablePerTypeGenerator(ISqlProperties sqlProperties)
+        {
+            SqlProperties = sqlProperties;
+        }
+
+        public override string GenerateTables(IEnumerable<Class> classes)
+        {
+            var builder = new StringBuilder();
+
+            var classArray = classes.ToArray();
+
+            // Tables are grouped by hierarchy and emitted depth-first from each root, so a
+            // parent's table always precedes its descendants'.
+            foreach (var rootClass in classArray.Where(c => c.Ancestor == null))
+            {
+                var orderedClasses =
+                    rootClass.DepthFirstTraversal(false).Cast<Class>().ToArray();
+
+                foreach (var clazz in orderedClasses)
+                {
+                    builder.AppendLine(GenerateTable(clazz));
+                }
+            }
+
+            // Junction tables, foreign keys and triggers come after every table, so all the tables
+            // they reference already exist.
+            builder.AppendLine(GenerateJunctionTables(classArray));
+
+            builder.AppendLine(GenerateForeignKeys(classArray));
+
+            builder.AppendLine(
+                GenerateTriggers(classArray.SelectMany(c => c.Triggers).ToArray()));
+
+            return builder.ToString();
+        }
+
+        /// <summary>
+        /// The header is written only when at least one trigger exists.
+        /// </summary>
+        private string GenerateTriggers(Trigger[] triggers)
+        {
+            var triggerBuilder = new StringBuilder();
+
+            if (triggers.Any())
+            {
+                triggerBuilder.AppendLine();
+                triggerBuilder.AppendLine(GenerateComment("Generating triggers"));
+                triggerBuilder.AppendLine();
+            }
+
+            foreach (var trigger in triggers)
+            {
+                triggerBuilder.AppendLine(GenerateTrigger(trigger));
+            }
+
+            return triggerBuilder.ToString();
+        }
+
+        private string GenerateForeignKeys(Class[] classes)
+        {
+            var keyBuilder = new StringBuilder();
+            var isKeyHeaderAdded = true;
+
+            foreach (var clazz in classes)
+            {
+                // Only keys whose target multiplicity is OneToMany or ZeroOrOne become
+                // constraints. These are the same keys that GenerateAttributes added as columns.
+                foreach (
+                    var foreignKey in
+                        clazz.Compositions.Union(clazz.Aggregations)
+                            .Union(clazz.Associations)
+                            .Where(fk=>fk.TargetMultiplicity == MultiplicityType.OneToMany ||
+                                    fk.TargetMultiplicity == MultiplicityType.ZeroOrOne))
+                {
+                    // The flag starts true and is cleared after the first constraint, so the
+                    // header is written at most once.
+                    if (isKeyHeaderAdded)
+                    {
+                        keyBuilder.AppendLine();
+                        keyBuilder.AppendLine(GenerateComment("Generating foreign keys"));
+                        keyBuilder.AppendLine();
+                        isKeyHeaderAdded = false;
+                    }
+                    keyBuilder.AppendLine(GenerateForeignKeyConstraint(foreignKey));
+                }
+
+                //Special case when 1x1 and 1x0..1
+                foreach (var child in clazz.Children)
+                {
+                    // Each child gets a constraint from a "<ChildName>Id" column on the parent to
+                    // the child's primary key. For example, child Car gives "CarId". The child
+                    // must have a primary key.
+                    keyBuilder.AppendLine(
+                        GenerateForeignKeyConstraint(new ForeignKeyConstraint
+                        {
+                            Name = $"{child.Name}Id",
+                            DataType = child.PrimaryKey.DataType,
+                            PartOf = clazz,
+                            References = child.PrimaryKey,
+                            SourceMultiplicity = MultiplicityType.ZeroOrOne,
+                            TargetMultiplicity = MultiplicityType.ZeroOrOne
+                        }));
+                }
+            }
+            return keyBuilder.ToString();
+        }
+
+        private string GenerateJunctionTables(Class[] classes)
+        {
+            var junctionBuilder = new StringBuilder();
+            var isJunctionHeaderAdded = true;
+
+            foreach (var clazz in classes)
+            {
+                // A junction table is created only when both ends are ManyToMany or ManyToOne.
+                // Those keys get no column in GenerateAttributes.
+                foreach (
+                    var foreignKey in
+                        //Special case where many to many
+                        clazz.Compositions.Union(clazz.Aggregations)
+                            .Union(clazz.Associations).Where(fk=>(fk.SourceMultiplicity == MultiplicityType.ManyToMany ||
+                                                                 fk.SourceMultiplicity == MultiplicityType.ManyToOne) &&
+                                                                 (fk.TargetMultiplicity == MultiplicityType.ManyToMany ||
+                                                                 fk.TargetMultiplicity == MultiplicityType.ManyToOne)))
+                {
+                    if (isJunctionHeaderAdded)
+                    {
+                        junctionBuilder.AppendLine();
+                        junctionBuilder.AppendLine(GenerateComment("Generating junction tables"));
+                        junctionBuilder.AppendLine();
+                        isJunctionHeaderAdded = false;
+                    }
+                    junctionBuilder.AppendLine(GenerateJunctionTable(foreignKey));
+                }
+            }
+
+            return junctionBuilder.ToString();
+        }
+
+        /// <summary>
+        /// Named by concatenating the owner and referenced class names, then pluralizing. For
+        /// example, Student and Course give the plural of "StudentCourse". The owner must have a
+        /// primary key.
+        /// </summary>
+        private string GenerateJunctionTable(ForeignKeyConstraint foreignKey)
+        {
+            var builder = new StringBuilder();
+            var className = foreignKey.PartOf.Name + foreignKey.References.PartOf.Name;
+
+            builder.AppendLine($"CREATE TABLE {ValidateString(className.Pluralize())}");
+            builder.AppendLine("(");
+            builder.Append(
+                $"{ValidateString(foreignKey.PartOf.PrimaryKey.Name)} {SqlProperties.DataTypes[foreignKey.PartOf.PrimaryKey.DataType]} REFERENCES {ValidateString(foreignKey.PartOf.Name)} ({ValidateString(foreignKey.PartOf.PrimaryKey.Name)}),"
+                    .InsertTabsAtStartOfEachLine(1));
+            builder.Append(
+                $"{ValidateString(foreignKey.References.Name)} {SqlProperties.DataTypes[foreignKey.References.DataType]} REFERENCES {ValidateString(foreignKey.References.PartOf.Name)} ({ValidateString(foreignKey.References.Name)}),"
+                    .InsertTabsAtStartOfEachLine(1));
+            // The composite key over both referencing columns stops the same pair from being
+            // linked twice.
+            builder.Append(
+                $"PRIMARY KEY ({ValidateString(foreignKey.PartOf.PrimaryKey.Name)}, {ValidateString(foreignKey.References.Name)})"
+                    .InsertTabsAtStartOfEachLine(1));
+            builder.AppendLine(");");
+
+            return builder.ToString();
+        }
+
+        private string GenerateTable(Class @class)
+        {
+            var builder = new StringBuilder();
+
+            builder.AppendLine($"CREATE TABLE {ValidateString(@class.Name)}");
+            builder.AppendLine("(");
+            builder.Append(GenerateAttributes(@class).InsertTabsAtStartOfEachLine(1));
+            builder.AppendLine(");");
+
+            return builder.ToString();
+        }
+
+        private string GenerateAttributes(Class @class)
+        {
+            var builder = new StringBuilder();
+
+            if (@class.PrimaryKey != null)
+            {
+                builder.AppendLine(
+                    $"{ValidateString(@class.PrimaryKey.Name)} {SqlProperties.DataTypes[@class.PrimaryKey.DataType]} PRIMARY KEY,");
+            }
+
+            foreach (var attribute in @class.Attributes)
+            {
+                builder.AppendLine($"{ValidateString(attribute.Name)} {SqlProperties.DataTypes[(attribute).DataType]} {""},");
+            }
+
+            foreach (var specialization in @class.Aggregations.Union(@class.Associations).Union(@class.Compositions)
+                .Where(fk=>fk.TargetMultiplicity == MultiplicityType.ZeroOrOne ||
+                           fk.TargetMultiplicity == MultiplicityType.OneToMany))
+            {
+                builder.AppendLine(
+                    $"{ValidateString(specialization.Name)} {SqlProperties.DataTypes[specialization.DataType]},");
+            }
+
+            // The child's key column uses the child's primary key name. This is a different column
+            // name from the "<ChildName>Id" that GenerateForeignKeys constrains.
+            foreach (var child in @class.Children)
+            {
+                builder.AppendLine(
+                    $"{ValidateString(child.PrimaryKey.Name)} {SqlProperties.DataTypes[child.PrimaryKey.DataType]},");
+            }
+
+            // Drops the trailing ",\r\n" from the last column. The table must yield at least one
+            // column, or Remove throws.
+            builder.Remove(builder.Length - 3, 3);
+
+            return builder.ToString();
+        }
+    }
+}

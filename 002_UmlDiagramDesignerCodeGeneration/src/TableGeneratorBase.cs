@@ -1,0 +1,68 @@
+using UmlDiagramDesigner.CodeGeneration.Contracts;
+using UmlDiagramDesigner.CodeGeneration.Enums;
+using UmlDiagramDesigner.Data;
+using System.Text;
+using System.Collections.Generic;
+
+namespace UmlDiagramDesigner.CodeGeneration
+{
+    public abstract class TableGeneratorBase : ISqlTableGenerator
+    {
+        public ISqlProperties SqlProperties { get; set; }
+
+        public abstract string GenerateTables(IEnumerable<Class> classes);
+
+        /// <summary>
+        /// Emitted as a separate ALTER TABLE statement, so the table it references only has to
+        /// exist by the time this runs, not when the owning table is created.
+        /// </summary>
+        protected virtual string GenerateForeignKeyConstraint(ForeignKeyConstraint foreignKey)
+        {
+            var builder = new StringBuilder();
+
+            builder.AppendLine($"ALTER TABLE {ValidateString(foreignKey.PartOf.Name)}");
+            builder.AppendLine($"ADD FOREIGN KEY ({ValidateString(foreignKey.Name)})");
+            builder.AppendLine(
+                $"REFERENCES {ValidateString(foreignKey.References.PartOf.Name)}({ValidateString(foreignKey.References.Name)})");
+
+            return builder.ToString();
+        }
+
+        /// <summary>
+        /// Produces a stub only. The event clause comes from the TriggerEvents lookup, so every
+        /// trigger event used must have an entry there.
+        /// </summary>
+        protected virtual string GenerateTrigger(Trigger trigger)
+        {
+            var builder = new StringBuilder();
+
+            builder.AppendLine($"CREATE TRIGGER {ValidateString(trigger.Name)} ON {ValidateString(trigger.OnTable.Name)}");
+            builder.AppendLine(SqlProperties.TriggerEvents[trigger.Event]);
+            builder.AppendLine("AS");
+            builder.AppendLine("BEGIN");
+            builder.AppendLine(GenerateComment("Insert your trigger code here..."));
+            builder.AppendLine("END");
+
+            return builder.ToString();
+        }
+
+        protected virtual string GenerateComment(string comment)
+        {
+            return $"{SqlProperties.Features[LanguageFeature.Comment]} {comment}";
+        }
+
+        /// <summary>
+        /// Reserved words are matched in upper case with the invariant culture, so the keyword set
+        /// must hold upper-case entries for escaping to apply.
+        /// </summary>
+        protected virtual string ValidateString(string input)
+        {
+            if (SqlProperties.Keywords.Contains(input.ToUpperInvariant()))
+            {
+                return $"{SqlProperties.Features[LanguageFeature.EscapeCharacter]}{input}{SqlProperties.Features[LanguageFeature.EscapeCharacter]}";
+            }
+
+            return input;
+        }
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using System.Threading.Tasks;
+using UmlDiagramDesigner.Core;
+using UmlDiagramDesigner.Services;
+
+namespace UmlDiagramDesigner.Helpers
+{
+    public class DatabaseHelper
+    {
+        /// <summary>
+        /// Occurs when DB has been initialized.
+        /// </summary>
+        public event EventHandler InitializationCompleted;
+
+        /// <summary>
+        /// Occurs when initialiazing is failed.
+        /// </summary>
+        public event EventHandler InitializationFailed;
+
+        private readonly IDialogService _dialog;
+
+        /// <summary>
+        /// Gets singletone instance of <see cref="DatabaseHelper"/>.
+        /// </summary>
+        public static DatabaseHelper Instance => DatabaseHelperInstance;
+
+        private static readonly DatabaseHelper DatabaseHelperInstance = new DatabaseHelper();
+
+        /// <summary>
+        /// Gets if DB is initialized or not.
+        /// </summary>
+        public bool IsInitialized { get; private set; }
+
+        private DatabaseHelper()
+        {
+            _dialog = new WpfDialogService();
+        }
+
+        /// <summary>
+        /// Initializes db asynchronously.
+        /// </summary>
+        public Task InitializeDbAsync()
+        {
+            // The work and both events run on a thread-pool thread, so handlers touching WPF
+            // elements must marshal to the dispatcher.
+            return Task.Factory.StartNew(() =>
+            {
+                try
+                {
+                    IsInitialized = true;
+                    // An exception thrown by a completion handler lands in the catch below, so one
+                    // call can raise both events and end with the flag reset.
+                    RaiseInitializationCompletedEvent();
+                }
+                catch (Exception e)
+                {
+                    _dialog.Display(e);
+                    // Reset before raising the failure event so its handlers see IsInitialized as
+                    // false.
+                    DisposeDb();
+                    RaiseInitializationFailedEvent();
+                }
+            });
+        }
+
+        /// <summary>
+        /// Disposes DB.
+        /// </summary>
+        public void DisposeDb()
+        {
+            IsInitialized = false;
+        }
+
+        private void RaiseInitializationCompletedEvent()
+        {
+            InitializationCompleted?.Invoke(this, new EventArgs());
+        }
+
+        private void RaiseInitializationFailedEvent()
+        {
+            InitializationFailed?.Invoke(this, new EventArgs());
+        }
+    }
+}

@@ -1,0 +1,21 @@
+namespace UmlDiagramDesigner.Core.Enums
+{
+    /// <summary>
+    /// Column data types offered for database schema items.
+    /// </summary>
+    public enum DbDataType
+    {
+        Char,
+        Varchar,
+        Boolean,
+        Integer,
+        SmallInteger,
+        BigInteger,
+        Decimal,
+        Float,
+        Date,
+        Time,
+        Timestamp,
+        Binary
+    }
+}

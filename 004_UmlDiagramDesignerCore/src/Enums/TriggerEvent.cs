@@ -1,0 +1,15 @@
+namespace UmlDiagramDesigner.Core.Enums
+{
+    /// <summary>
+    /// Timing and operation that fire a database trigger.
+    /// </summary>
+    public enum TriggerEvent
+    {
+        AfterInsert,
+        AfterUpdate,
+        AfterDelete,
+        BeforeInsert,
+        BeforeUpdate,
+        BeforeDelete
+    }
+}
