@@ -54,7 +54,7 @@ namespace UmlDiagramDesigner.CodeGeneration
                     return navigationProperty.References.PartOf.Name;
                 case MultiplicityType.ZeroToMany:
                     return string.Format("ICollection<{0}>", navigationProperty.References.PartOf.Name);
-                case MultiplicityType.Many:
+                case MultiplicityType.OneToMany:
                     return string.Format("ICollection<{0}>", navigationProperty.References.PartOf.Name);
                 default:
                     // Any other multiplicity value throws. The reported parameter name does not

@@ -72,7 +72,7 @@ namespace UmlDiagramDesigner.CodeGeneration
                     return navigationProperty.References.PartOf.Name;
                 case MultiplicityType.ZeroToMany:
                     return string.Format("ArrayList<{0}>", navigationProperty.References.PartOf.Name);
-                case MultiplicityType.Many:
+                case MultiplicityType.OneToMany:
                     return string.Format("ArrayList<{0}>", navigationProperty.References.PartOf.Name);
                 default:
                     // Any other multiplicity value throws. The reported parameter name does not

@@ -135,11 +135,11 @@ namespace UmlDiagramDesigner.CodeGeneration
         {
             switch (navigationProperty.TargetMultiplicity)
             {
-                case MultiplicityType.OneToOne:
-                case MultiplicityType.OneToZeroOrOne:
+                case MultiplicityType.One:
+                case MultiplicityType.ZeroToOne:
                     return navigationProperty.Name;
-                case MultiplicityType.OneToOneOrMany:
-                case MultiplicityType.OneToZeroOrMany:
+                case MultiplicityType.OneToMany:
+                case MultiplicityType.ZeroToMany:
                     return navigationProperty.Name.Pluralize();
 
             }

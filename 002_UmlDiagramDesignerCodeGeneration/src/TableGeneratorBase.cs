@@ -3,6 +3,7 @@ using UmlDiagramDesigner.CodeGeneration.Enums;
 using UmlDiagramDesigner.Data;
 using System.Text;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UmlDiagramDesigner.CodeGeneration
 {
@@ -44,6 +45,28 @@ namespace UmlDiagramDesigner.CodeGeneration
             builder.AppendLine("END");
 
             return builder.ToString();
+        }
+
+        /// <summary>
+        /// The header is written only when at least one trigger exists.
+        /// </summary>
+        protected string GenerateTriggers(Trigger[] triggers)
+        {
+            var triggerBuilder = new StringBuilder();
+
+            if (triggers.Any())
+            {
+                triggerBuilder.AppendLine();
+                triggerBuilder.AppendLine(GenerateComment("Generating triggers"));
+                triggerBuilder.AppendLine();
+            }
+
+            foreach (var trigger in triggers)
+            {
+                triggerBuilder.AppendLine(GenerateTrigger(trigger));
+            }
+
+            return triggerBuilder.ToString();
         }
 
         protected virtual string GenerateComment(string comment)

@@ -83,7 +83,7 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
             builder.AppendLine($"CREATE VIEW {ValidateString(view.Name)} AS");
             builder.AppendLine(
                 $"SELECT {string.Join(",", view.Attributes.Select(attribute => $"{ValidateString(attribute.PartOf.Name)}.{attribute.Name}"))}");
-            builder.AppendLine($"FROM {string.Join(",", view.Attributes.GroupBy(att => att.PartOf.Name).Select(g => g.Key))};");
+            builder.AppendLine($"FROM {string.Join(",", view.Attributes.GroupBy(att => att.PartOf.Name).Select(g => ValidateString(g.Key)))};");
 
             return builder.ToString();
         }
@@ -94,12 +94,12 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
         }
 
         /// <summary>
-        /// A name is wrapped in the escape character only when its lower-cased form is in the
-        /// keyword set.
+        /// A name is wrapped in the escape character only when its upper-cased form is in the
+        /// keyword set, as TableGeneratorBase matches it.
         /// </summary>
         protected string ValidateString(string input)
         {
-            if (TableGenerator.SqlProperties.Keywords.Contains(input.ToLower()))
+            if (TableGenerator.SqlProperties.Keywords.Contains(input.ToUpperInvariant()))
             {
                 return $"{TableGenerator.SqlProperties.Features[LanguageFeature.EscapeCharacter]}{input}{TableGenerator.SqlProperties.Features[LanguageFeature.EscapeCharacter]}";
             }

@@ -1,3 +1,4 @@
+using System;
 using UmlDiagramDesigner.CodeGeneration.Contracts;
 using UmlDiagramDesigner.CodeGeneration.DTO;
 using UmlDiagramDesigner.Core;
@@ -71,9 +72,10 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
                 builder.AppendLine($"{foreignKey.Name} {SqlProperties.DataTypes[foreignKey.DataType]},");
             }
 
-            // Drops the trailing ",\r\n" (three characters) left by the last column line. At least
-            // one column must have been written, or the length goes negative and Remove throws.
-            builder.Remove(builder.Length - 3, 3);
+            // Drops the comma and the newline left by the last column line, whatever the newline
+            // is. At least one column must have been written, or the length goes negative and
+            // Remove throws.
+            builder.Remove(builder.Length - Environment.NewLine.Length - 1, Environment.NewLine.Length + 1);
 
             return builder.ToString();
         }

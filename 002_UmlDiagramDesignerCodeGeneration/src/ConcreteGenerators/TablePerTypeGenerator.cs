@@ -1,3 +1,4 @@
+using System;
 using UmlDiagramDesigner.CodeGeneration.Contracts;
 using UmlDiagramDesigner.Core;
 using UmlDiagramDesigner.Core.Enums;
@@ -49,28 +50,6 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
             return builder.ToString();
         }
 
-        /// <summary>
-        /// The header is written only when at least one trigger exists.
-        /// </summary>
-        private string GenerateTriggers(Trigger[] triggers)
-        {
-            var triggerBuilder = new StringBuilder();
-
-            if (triggers.Any())
-            {
-                triggerBuilder.AppendLine();
-                triggerBuilder.AppendLine(GenerateComment("Generating triggers"));
-                triggerBuilder.AppendLine();
-            }
-
-            foreach (var trigger in triggers)
-            {
-                triggerBuilder.AppendLine(GenerateTrigger(trigger));
-            }
-
-            return triggerBuilder.ToString();
-        }
-
         private string GenerateForeignKeys(Class[] classes)
         {
             var keyBuilder = new StringBuilder();
@@ -78,14 +57,14 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
 
             foreach (var clazz in classes)
             {
-                // Only keys whose target multiplicity is OneToMany or ZeroOrOne become
+                // Only keys whose target multiplicity is One or ZeroToOne become
                 // constraints. These are the same keys that GenerateAttributes added as columns.
                 foreach (
                     var foreignKey in
                         clazz.Compositions.Union(clazz.Aggregations)
                             .Union(clazz.Associations)
-                            .Where(fk=>fk.TargetMultiplicity == MultiplicityType.OneToMany ||
-                                    fk.TargetMultiplicity == MultiplicityType.ZeroOrOne))
+                            .Where(fk=>fk.TargetMultiplicity == MultiplicityType.One ||
+                                    fk.TargetMultiplicity == MultiplicityType.ZeroToOne))
                 {
                     // The flag starts true and is cleared after the first constraint, so the
                     // header is written at most once.
@@ -112,8 +91,8 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
                             DataType = child.PrimaryKey.DataType,
                             PartOf = clazz,
                             References = child.PrimaryKey,
-                            SourceMultiplicity = MultiplicityType.ZeroOrOne,
-                            TargetMultiplicity = MultiplicityType.ZeroOrOne
+                            SourceMultiplicity = MultiplicityType.ZeroToOne,
+                            TargetMultiplicity = MultiplicityType.ZeroToOne
                         }));
                 }
             }
@@ -127,16 +106,16 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
 
             foreach (var clazz in classes)
             {
-                // A junction table is created only when both ends are ManyToMany or ManyToOne.
+                // A junction table is created only when both ends are ZeroToMany or OneToMany.
                 // Those keys get no column in GenerateAttributes.
                 foreach (
                     var foreignKey in
                         //Special case where many to many
                         clazz.Compositions.Union(clazz.Aggregations)
-                            .Union(clazz.Associations).Where(fk=>(fk.SourceMultiplicity == MultiplicityType.ManyToMany ||
-                                                                 fk.SourceMultiplicity == MultiplicityType.ManyToOne) &&
-                                                                 (fk.TargetMultiplicity == MultiplicityType.ManyToMany ||
-                                                                 fk.TargetMultiplicity == MultiplicityType.ManyToOne)))
+                            .Union(clazz.Associations).Where(fk=>(fk.SourceMultiplicity == MultiplicityType.ZeroToMany ||
+                                                                 fk.SourceMultiplicity == MultiplicityType.OneToMany) &&
+                                                                 (fk.TargetMultiplicity == MultiplicityType.ZeroToMany ||
+                                                                 fk.TargetMultiplicity == MultiplicityType.OneToMany)))
                 {
                     if (isJunctionHeaderAdded)
                     {
@@ -208,24 +187,24 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
             }
 
             foreach (var specialization in @class.Aggregations.Union(@class.Associations).Union(@class.Compositions)
-                .Where(fk=>fk.TargetMultiplicity == MultiplicityType.ZeroOrOne ||
-                           fk.TargetMultiplicity == MultiplicityType.OneToMany))
+                .Where(fk=>fk.TargetMultiplicity == MultiplicityType.ZeroToOne ||
+                           fk.TargetMultiplicity == MultiplicityType.One))
             {
                 builder.AppendLine(
                     $"{ValidateString(specialization.Name)} {SqlProperties.DataTypes[specialization.DataType]},");
             }
 
-            // The child's key column uses the child's primary key name. This is a different column
-            // name from the "<ChildName>Id" that GenerateForeignKeys constrains.
+            // The child's key column is named "<ChildName>Id", the column GenerateForeignKeys
+            // constrains.
             foreach (var child in @class.Children)
             {
                 builder.AppendLine(
-                    $"{ValidateString(child.PrimaryKey.Name)} {SqlProperties.DataTypes[child.PrimaryKey.DataType]},");
+                    $"{ValidateString($"{child.Name}Id")} {SqlProperties.DataTypes[child.PrimaryKey.DataType]},");
             }
 
-            // Drops the trailing ",\r\n" from the last column. The table must yield at least one
-            // column, or Remove throws.
-            builder.Remove(builder.Length - 3, 3);
+            // Drops the comma and the newline after the last column, whatever the newline is. The
+            // table must yield at least one column, or Remove throws.
+            builder.Remove(builder.Length - Environment.NewLine.Length - 1, Environment.NewLine.Length + 1);
 
             return builder.ToString();
         }

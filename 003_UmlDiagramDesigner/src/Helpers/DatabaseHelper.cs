@@ -1,6 +1,8 @@
 using System;
 using System.Threading.Tasks;
+using Microsoft.Data.Sqlite;
 using UmlDiagramDesigner.Core;
+using UmlDiagramDesigner.Properties;
 using UmlDiagramDesigner.Services;
 
 namespace UmlDiagramDesigner.Helpers
@@ -47,6 +49,15 @@ namespace UmlDiagramDesigner.Helpers
             {
                 try
                 {
+                    using (var connection = OpenConnection())
+                    using (var command = connection.CreateCommand())
+                    {
+                        command.CommandText = "CREATE TABLE IF NOT EXISTS Diagrams (" +
+                                              "Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT NOT NULL UNIQUE, " +
+                                              "ItemCount INTEGER NOT NULL, Items TEXT NOT NULL)";
+                        command.ExecuteNonQuery();
+                    }
+
                     IsInitialized = true;
                     // An exception thrown by a completion handler lands in the catch below, so one
                     // call can raise both events and end with the flag reset.
@@ -61,6 +72,19 @@ namespace UmlDiagramDesigner.Helpers
                     RaiseInitializationFailedEvent();
                 }
             });
+        }
+
+        /// <summary>
+        /// Opens the database file named by Settings.DatabaseFile, creating the file when missing.
+        /// </summary>
+        public SqliteConnection OpenConnection()
+        {
+            var connection = new SqliteConnection(new SqliteConnectionStringBuilder
+            {
+                DataSource = Settings.Default.DatabaseFile
+            }.ToString());
+            connection.Open();
+            return connection;
         }
 
         /// <summary>

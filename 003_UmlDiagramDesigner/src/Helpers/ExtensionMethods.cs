@@ -168,7 +168,7 @@ namespace UmlDiagramDesigner.Helpers
                 // to 70% of the height. Height/10 is integer division: height 100 with step 10
                 // keeps offsets 30 to 70, five points. Under height 10 the band shrinks to the
                 // top, keeping only the top-right corner.
-                case RelativePosition.LeftTop:
+                case RelativePosition.OnTheLeft:
                     var verticalLeftRightNineteenthgModule = rectangle.Height/10;
                     for (double i = rectangle.Location.Y; i < rectangle.Location.Y + rectangle.Height; i += step)
                     {
@@ -186,7 +186,7 @@ namespace UmlDiagramDesigner.Helpers
                         points.Add(new Point(rectangle.Location.X + rectangle.Width, rectangle.Location.Y + (rectangle.Height/2)));
                     break;
                 // Lies right of the other: same band on the left edge.
-                case RelativePosition.RightLeft:
+                case RelativePosition.OnTheRight:
                     var verticalRightLeft = rectangle.Height/10;
                     for (double i = rectangle.Location.Y; i < rectangle.Location.Y + rectangle.Height; i += step)
                     {
@@ -203,7 +203,7 @@ namespace UmlDiagramDesigner.Helpers
                     break;
                 // Lies below the other: points on the top edge within 15% to 85% of the width.
                 // Width 200 gives X offsets 30 to 170.
-                case RelativePosition.BottomTop:
+                case RelativePosition.Below:
                     var horizontalBottomNineteenthgModule = rectangle.Width/20;
                     for (double i = rectangle.Location.X; i < rectangle.Location.X + rectangle.Width; i += step)
                     {
@@ -219,7 +219,7 @@ namespace UmlDiagramDesigner.Helpers
                         points.Add(new Point(rectangle.Location.X + rectangle.Width / 2, rectangle.Location.Y));
                     break;
                 // Lies above the other: same band on the bottom edge.
-                case RelativePosition.TopBottom:
+                case RelativePosition.Above:
                     var horizontalTopNineteenthgModule = rectangle.Width / 20;
                     for (double i = rectangle.Location.X; i < rectangle.Location.X + rectangle.Width; i += step)
                     {
@@ -235,7 +235,7 @@ namespace UmlDiagramDesigner.Helpers
                         points.Add(new Point(rectangle.Location.X + rectangle.Width / 2, rectangle.Location.Y + rectangle.Height));
                     break;
                 // No facing sides: fall back to points on all borders.
-                case RelativePosition.Invalid:
+                case RelativePosition.Away:
                     return GetPoints(rectangle, stepValue);
                 default:
                     throw new ArgumentOutOfRangeException("position");
@@ -275,29 +275,29 @@ namespace UmlDiagramDesigner.Helpers
             if ((new System.Drawing.Rectangle(int.MinValue + other.X + 1, other.Y, int.MaxValue, other.Height)).IntersectsWith(rectangle))
             {
                 // LEFT
-                return RelativePosition.LeftTop;
+                return RelativePosition.OnTheLeft;
             }
             // The band starts at other.X, so a rectangle overlapping other itself also lands here.
             if ((new System.Drawing.Rectangle(other.X, other.Y, int.MaxValue - other.X - 1, other.Height)).IntersectsWith(rectangle))
             {
                 // RIGHT
-                return RelativePosition.RightLeft;
+                return RelativePosition.OnTheRight;
             }
             // Band above other within its columns, ending just above other.Y.
             if ((new System.Drawing.Rectangle(other.X, int.MinValue + other.Y - 1, other.Width, int.MaxValue)).IntersectsWith(rectangle))
             {
                 // TOP
-                return RelativePosition.TopBottom;
+                return RelativePosition.Above;
             }
             if ((new System.Drawing.Rectangle(other.X, other.Y, other.Width, int.MaxValue - other.Y - 1)).IntersectsWith(rectangle))
             {
                 // BOTTOM
-                return RelativePosition.BottomTop;
+                return RelativePosition.Below;
             }
 
             // Reached when the rectangles share neither rows nor columns, as with diagonal
             // neighbours.
-            return RelativePosition.Invalid;
+            return RelativePosition.Away;
         }
 
         /// <summary>
@@ -346,11 +346,11 @@ namespace UmlDiagramDesigner.Helpers
             {
                 case MultiplicityType.One:
                     return "1";
-                case MultiplicityType.ZeroOrOne:
+                case MultiplicityType.ZeroToOne:
                     return "0..1";
-                case MultiplicityType.Many:
+                case MultiplicityType.ZeroToMany:
                     return "0..*";
-                case MultiplicityType.OneOrMany:
+                case MultiplicityType.OneToMany:
                     return "1..*";
                 default:
                     // Any other value gives an empty string.

@@ -175,7 +175,7 @@ namespace UmlDiagramDesigner.Models
                 .ToArray();
 
             result.Triggers = entityViewModel.Triggers
-                .Select(trigger => ConvertToTrigger(trigger))
+                .Select(trigger => ConvertToTrigger(trigger, result))
                 .ToArray();
 
             return result;
@@ -265,6 +265,7 @@ namespace UmlDiagramDesigner.Models
             ForeignKeyConstraint result = new ForeignKeyConstraint()
             {
                 Name = attribute.Name,
+                DataType = attribute.DataType,
                 PartOf = source,
                 SourceMultiplicity = relationship.SourceMultiplicity,
                 TargetMultiplicity = relationship.TargetMultiplicity,
@@ -289,12 +290,13 @@ namespace UmlDiagramDesigner.Models
             return ConvertToClass(target);
         }
 
-        private Trigger ConvertToTrigger(TriggerViewModel triggerViewModel)
+        private Trigger ConvertToTrigger(TriggerViewModel triggerViewModel, Class onTable)
         {
             Trigger result = new Trigger()
             {
                 Name = triggerViewModel.Name,
                 Event = triggerViewModel.Event,
+                OnTable = onTable
             };
 
             return result;

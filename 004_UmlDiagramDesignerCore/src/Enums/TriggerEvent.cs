@@ -5,11 +5,11 @@ namespace UmlDiagramDesigner.Core.Enums
     /// </summary>
     public enum TriggerEvent
     {
-        AfterInsert,
-        AfterUpdate,
-        AfterDelete,
-        BeforeInsert,
-        BeforeUpdate,
-        BeforeDelete
+        InsertAfter,
+        UpdateAfter,
+        DeleteAfter,
+        InsertAfterEach,
+        UpdateAfterEach,
+        DeleteAfterEach
     }
 }

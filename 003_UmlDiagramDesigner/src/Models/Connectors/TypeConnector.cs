@@ -163,10 +163,10 @@ namespace UmlDiagramDesigner.Models.Connectors
 
         private System.Windows.Point[] GetPath(IAssociation<DiagramItemViewModelBase> first)
         {
-            // The Center result chooses the false flag for FindPath; every other relative position
+            // The Away result chooses the false flag for FindPath; every other relative position
             // chooses true.
             return first.Source.Rectangle.CalculatePositionTo(first.Target.Rectangle)
-                        == Core.Enums.RelativePosition.Center
+                        == Core.Enums.RelativePosition.Away
                 ? this.PathFinder.FindPath(first.Source, first.Target, false)
                 : this.PathFinder.FindPath(first.Source, first.Target, true);
         }
@@ -176,7 +176,7 @@ namespace UmlDiagramDesigner.Models.Connectors
         {
             return
                 first.Source.Rectangle.CalculatePositionTo(new System.Drawing.Rectangle((int) targetPoint.X, (int) targetPoint.Y, 1, 1))
-                == Core.Enums.RelativePosition.Center
+                == Core.Enums.RelativePosition.Away
                     ? this.PathFinder.FindPath(first.Source, targetPoint, false)
                     : this.PathFinder.FindPath(first.Source, targetPoint, true);
         }

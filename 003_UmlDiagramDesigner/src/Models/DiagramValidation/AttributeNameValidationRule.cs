@@ -9,18 +9,18 @@ namespace UmlDiagramDesigner.Models.DiagramValidation
     /// </summary>
     public class AttributeNameValidationRule : ValidationRule
     {
-        public override ValidationResult Validate(object value, CultureInfo cultureInfo)
+        public override System.Windows.Controls.ValidationResult Validate(object value, CultureInfo cultureInfo)
         {
             string attributeName = (value ?? string.Empty).ToString();
 
             if (string.IsNullOrEmpty(attributeName))
-                return new ValidationResult(false, "Value cannot be empty.");
+                return new System.Windows.Controls.ValidationResult(false, "Value cannot be empty.");
             else if (!Regex.IsMatch(attributeName, @"^[a-zA-Z0-9_]+$"))
             {
-                return new ValidationResult(false, "Value cannot contain special characters or whitespaces.");
+                return new System.Windows.Controls.ValidationResult(false, "Value cannot contain special characters or whitespaces.");
             }   
 
-            return ValidationResult.ValidResult;
+            return System.Windows.Controls.ValidationResult.ValidResult;
         }
     }
 }

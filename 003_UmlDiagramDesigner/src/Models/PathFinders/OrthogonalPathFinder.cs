@@ -106,29 +106,29 @@ namespace UmlDiagramDesigner.Models.PathFinders
                 // line.
                 case null:
                     return;
-                case RelativePosition.TargetOnTheRight:
+                case RelativePosition.OnTheLeft:
                     // Horizontal layout: move sideways to the midpoint X, then vertically to the
                     // target's Y. Example: (0,0) to (100,50) becomes (0,0), (50,0), (50,50),
                     // (100,50).
                     straightPath.Insert(1, new Point((straightPath[0].X + straightPath[1].X) / 2, straightPath[0].Y));
                     straightPath.Insert(2, new Point(straightPath[1].X, straightPath[2].Y));
                     return;
-                case RelativePosition.TargetOnTheLeft:
+                case RelativePosition.OnTheRight:
                     straightPath.Insert(1, new Point((straightPath[0].X + straightPath[1].X) / 2, straightPath[0].Y));
                     straightPath.Insert(2, new Point(straightPath[1].X, straightPath[2].Y));
                     return;
-                case RelativePosition.TargetBelow:
+                case RelativePosition.Above:
                     // Vertical layout: move down or up to the midpoint Y, then sideways to the
                     // target's X. Example: (0,0) to (40,100) becomes (0,0), (0,50), (40,50),
                     // (40,100).
                     straightPath.Insert(1, new Point(straightPath[0].X, (straightPath[0].Y + straightPath[1].Y) / 2));
                     straightPath.Insert(2, new Point(straightPath[2].X, straightPath[1].Y));
                     return;
-                case RelativePosition.TargetAbove:
+                case RelativePosition.Below:
                     straightPath.Insert(1, new Point(straightPath[0].X, (straightPath[0].Y + straightPath[1].Y) / 2));
                     straightPath.Insert(2, new Point(straightPath[2].X, straightPath[1].Y));
                     return;
-                case RelativePosition.TargetOverlapping:
+                case RelativePosition.Away:
                     straightPath.Insert(1, new Point(straightPath[0].X, (straightPath[0].Y + straightPath[1].Y) / 2));
                     // The first corner is built as in the vertical case, but the second takes its
                     // X from the first corner and its Y from the end point, so both corners share

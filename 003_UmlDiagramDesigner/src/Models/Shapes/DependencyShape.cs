@@ -35,18 +35,18 @@ namespace UmlDiagramDesigner.Models.Shapes
             switch (linePosition)
             {
                 case null:
-                case RelativePosition.None:
+                case RelativePosition.Away:
                     break;
-                case RelativePosition.Right:
+                case RelativePosition.OnTheRight:
                     DrawRightArrow(context, endShapePoint);
                     break;
-                case RelativePosition.Left:
+                case RelativePosition.OnTheLeft:
                     DrawLeftArrow(context, endShapePoint);
                     break;
-                case RelativePosition.Top:
+                case RelativePosition.Above:
                     DrawTopArrow(context, endShapePoint);
                     break;
-                case RelativePosition.Bottom:
+                case RelativePosition.Below:
                     DrawBottomArrow(context, endShapePoint);
                     break;
                 default:

@@ -41,18 +41,18 @@ namespace UmlDiagramDesigner.Models.Shapes
             switch (linePosition)
             {
                 case null:
-                case RelativePosition.None:
+                case RelativePosition.Away:
                     break;
-                case RelativePosition.Right:
+                case RelativePosition.OnTheRight:
                     DrawRightTriangle(context, endShapePoint);
                     break;
-                case RelativePosition.Left:
+                case RelativePosition.OnTheLeft:
                     DrawLeftTriangle(context, endShapePoint);
                     break;
-                case RelativePosition.Top:
+                case RelativePosition.Above:
                     DrawTopTriangle(context, endShapePoint);
                     break;
-                case RelativePosition.Bottom:
+                case RelativePosition.Below:
                     DrawBottomTriangle(context, endShapePoint);
                     break;
                 default:

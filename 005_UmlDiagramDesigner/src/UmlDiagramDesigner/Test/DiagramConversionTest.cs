@@ -77,7 +77,7 @@ namespace UmlDiagramDesigner.Test
 					new AttributeViewModel
 					{
 						Name = "Name",
-						DataType = DbDataType.String,
+						DataType = DbDataType.Varchar,
 						IsNullable = true
 					},
 					new AttributeViewModel
@@ -136,7 +136,7 @@ namespace UmlDiagramDesigner.Test
 					new AttributeViewModel
 					{
 						Name = "Name",
-						DataType = DbDataType.String,
+						DataType = DbDataType.Varchar,
 						IsNullable = true
 					},
 					new AttributeViewModel
@@ -314,7 +314,7 @@ namespace UmlDiagramDesigner.Test
 			Assert.AreEqual(1, result.Classes.First().Aggregations.Count);
 			// PartOf points back at the class owning the reference, i.e. the source side of the
 			// link.
-			Assert.AreEqual(result.Classes.First().Aggregations.First().References.PartOf,
+			Assert.AreEqual(result.Classes.First().Aggregations.First().PartOf,
 				result.Classes.First());
 		}
 
@@ -371,7 +371,7 @@ namespace UmlDiagramDesigner.Test
 			// Same shape as the aggregation check; compositions must land in Compositions, not in
 			// Aggregations.
 			Assert.AreEqual(1, result.Classes.First().Compositions.Count);
-			Assert.AreEqual(result.Classes.First().Compositions.First().References.PartOf,
+			Assert.AreEqual(result.Classes.First().Compositions.First().PartOf,
 				result.Classes.First());
 		}
 
@@ -427,7 +427,7 @@ namespace UmlDiagramDesigner.Test
 			Assert.AreEqual(2, result.Classes.Count);
 			// Same shape again; associations must land in Associations.
 			Assert.AreEqual(1, result.Classes.First().Associations.Count);
-			Assert.AreEqual(result.Classes.First().Associations.First().References.PartOf,
+			Assert.AreEqual(result.Classes.First().Associations.First().PartOf,
 				result.Classes.First());
 		}
 	}

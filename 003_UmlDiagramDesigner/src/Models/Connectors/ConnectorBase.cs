@@ -1,0 +1,9 @@
+namespace UmlDiagramDesigner.Models.Connectors
+{
+    /// <summary>
+    /// Declares no members and only provides a shared base type.
+    /// </summary>
+    internal class ConnectorBase
+    {
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Windows.Input;
+
+namespace UmlDiagramDesigner.ViewModels.Commands
+{
+    /// <summary>
+    /// A command that runs a delegate.
+    /// </summary>
+    public class RelayCommand : ICommand
+    {
+        private readonly Action<object> _execute;
+        private readonly Func<object, bool> _canExecute;
+
+        public RelayCommand(Action<object> execute, Func<object, bool> canExecute = null)
+        {
+            _execute = execute;
+            _canExecute = canExecute;
+        }
+
+        public RelayCommand(Action execute, bool canExecute)
+            : this(parameter => execute(), parameter => canExecute)
+        {
+        }
+
+        /// <summary>
+        /// WPF asks again whenever its command manager suggests a requery.
+        /// </summary>
+        public event EventHandler CanExecuteChanged
+        {
+            add { CommandManager.RequerySuggested += value; }
+            remove { CommandManager.RequerySuggested -= value; }
+        }
+
+        public bool CanExecute(object parameter)
+        {
+            return _canExecute == null || _canExecute(parameter);
+        }
+
+        public void Execute(object parameter)
+        {
+            _execute(parameter);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace UmlDiagramDesigner.ViewModels.DiagramRelationships
+{
+    public class CompositionViewModel : ForeignKeyRelationshipViewModelBase
+    {
+        public override string GetResourceStyleName()
+        {
+            return "CompositionRelationshipStyle";
+        }
+    }
+}
