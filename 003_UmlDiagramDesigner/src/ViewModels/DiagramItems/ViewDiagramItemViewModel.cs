@@ -1,5 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Runtime.Serialization;
 using UmlDiagramDesigner.DTO;
 using UmlDiagramDesigner.Models.Attributes;
 using UmlDiagramDesigner.ViewModels.DiagramRelationships;
@@ -15,6 +16,7 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
         #region Fields
 
         private ObservableCollection<AttributeBySourceDTO> _attributes = new ObservableCollection<AttributeBySourceDTO>();
+        private bool _isDeserializing;
 
         #endregion
 
@@ -22,7 +24,11 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
 
         public ViewDiagramItemViewModel()
         {
-            Relationships.CollectionChanged += (sender, args) => RefreshAttributes();
+            Relationships.CollectionChanged += (sender, args) =>
+            {
+                if (!_isDeserializing)
+                    RefreshAttributes();
+            };
         }
 
         #endregion
@@ -60,6 +66,22 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
                         Source = entity,
                         IsSelected = previous.Any(entry => entry.Attribute == attribute && entry.IsSelected)
                     })));
+        }
+
+        /// <summary>
+        /// A loaded view keeps the attribute list it was saved with: while it is read, its
+        /// relationships are not yet linked to their ends.
+        /// </summary>
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            _isDeserializing = true;
+        }
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            _isDeserializing = false;
         }
 
         public override string GetResourceStyleName()
