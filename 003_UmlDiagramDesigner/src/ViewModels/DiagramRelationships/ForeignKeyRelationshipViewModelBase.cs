@@ -1,4 +1,5 @@
 using System.Linq;
+using UmlDiagramDesigner.Core.Enums;
 using UmlDiagramDesigner.ViewModels.DependentElements;
 using UmlDiagramDesigner.ViewModels.DiagramItems;
 
@@ -27,6 +28,25 @@ namespace UmlDiagramDesigner.ViewModels.DiagramRelationships
             {
                 _sourceForeignKey = value;
                 OnPropertyChanged(nameof(SourceForeignKey));
+            }
+        }
+
+        /// <summary>
+        /// Takes the values confirmed in the relationship dialog. The key joins the source entity's
+        /// attributes once.
+        /// </summary>
+        public void Apply(MultiplicityType sourceMultiplicity, MultiplicityType targetMultiplicity, string middleText,
+            AttributeViewModel sourceForeignKey)
+        {
+            SourceMultiplicity = sourceMultiplicity;
+            TargetMultiplicity = targetMultiplicity;
+            MiddleText = middleText;
+            SourceForeignKey = sourceForeignKey;
+
+            if (Source is EntityDiagramItemViewModel entity && sourceForeignKey != null &&
+                !entity.Attributes.Contains(sourceForeignKey))
+            {
+                entity.Attributes.Add(sourceForeignKey);
             }
         }
     }
