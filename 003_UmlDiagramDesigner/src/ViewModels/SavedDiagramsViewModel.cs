@@ -196,6 +196,7 @@ namespace UmlDiagramDesigner.ViewModels
             // saves at most once.
             if (_diagramPersistance.Save(_diagramToSave))
             {
+                RaiseDiagramSavedEvent(_diagramToSave);
                 _diagramToSave = null;
                 OnPropertyChanged(nameof(IsSaveEnabled));
                 DiagramName = string.Empty;
