@@ -1,5 +1,9 @@
 using System.Linq;
+using System.Windows.Input;
+using Newtonsoft.Json;
+using UmlDiagramDesigner.Core;
 using UmlDiagramDesigner.Core.Enums;
+using UmlDiagramDesigner.ViewModels.Commands;
 using UmlDiagramDesigner.ViewModels.DependentElements;
 using UmlDiagramDesigner.ViewModels.DiagramItems;
 
@@ -29,6 +33,15 @@ namespace UmlDiagramDesigner.ViewModels.DiagramRelationships
                 _sourceForeignKey = value;
                 OnPropertyChanged(nameof(SourceForeignKey));
             }
+        }
+
+        /// <summary>
+        /// Asks the main window to open the relationship dialog for this relationship.
+        /// </summary>
+        [JsonIgnore]
+        public ICommand EditCommand
+        {
+            get { return new RelayCommand(() => Messenger.Send<ForeignKeyRelationshipViewModelBase>(this), true); }
         }
 
         /// <summary>
