@@ -33,7 +33,7 @@ namespace System.Windows.Interactivity
                 throw new ArgumentException($"{element.GetType().Name} has no event named {EventName}.");
 
             var handler = Delegate.CreateDelegate(eventInfo.EventHandlerType, this,
-                GetType().GetMethod(nameof(OnSourceEvent), BindingFlags.Instance | BindingFlags.NonPublic));
+                typeof(EventTrigger).GetMethod(nameof(OnSourceEvent), BindingFlags.Instance | BindingFlags.NonPublic));
             eventInfo.AddEventHandler(element, handler);
         }
 

@@ -5,7 +5,7 @@ using UmlDiagramDesigner.ViewModels.InputForms;
 namespace UmlDiagramDesigner.Views
 {
     /// <summary>
-    /// Shows an InputFormViewModelBase and closes on its result.
+    /// Shows an InputFormViewModelBase and closes on its result; the close box closes it as Cancel.
     /// </summary>
     public partial class InputFormWindow : Window
     {
@@ -24,15 +24,6 @@ namespace UmlDiagramDesigner.Views
             var form = (InputFormViewModelBase)sender;
             if (e.PropertyName == nameof(InputFormViewModelBase.Result) && form.Result != null)
                 DialogResult = form.Result;
-        }
-
-        /// <summary>
-        /// Closing the window without OK counts as Cancel, and is refused where the form refuses it.
-        /// </summary>
-        private void OnClosing(object sender, CancelEventArgs e)
-        {
-            if (DataContext is InputFormViewModelBase form && form.Result == null)
-                e.Cancel = !form.CancelCommand.CanExecute(null);
         }
     }
 }

@@ -1,6 +1,10 @@
+using System;
 using System.Collections.ObjectModel;
+using System.Linq;
+using System.Runtime.Serialization;
 using UmlDiagramDesigner.Models.Attributes;
 using UmlDiagramDesigner.ViewModels.DependentElements;
+using UmlDiagramDesigner.ViewModels.DiagramRelationships;
 
 namespace UmlDiagramDesigner.ViewModels.DiagramItems
 {
@@ -12,8 +16,18 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
     {
         #region Fields
 
-        private ObservableCollection<AttributeViewModel> _attributes = new ObservableCollection<AttributeViewModel>();
+        private ObservableCollection<AttributeViewModel> _attributes;
         private ObservableCollection<TriggerViewModel> _triggers = new ObservableCollection<TriggerViewModel>();
+        private bool _isDeserializing;
+
+        #endregion
+
+        #region Constructors
+
+        public EntityDiagramItemViewModel()
+        {
+            Attributes = new ObservableCollection<AttributeViewModel>();
+        }
 
         #endregion
 
@@ -24,8 +38,12 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
             get { return _attributes; }
             set
             {
+                if (_attributes != null)
+                    _attributes.CollectionChanged -= OnAttributesChanged;
                 _attributes = value;
+                _attributes.CollectionChanged += OnAttributesChanged;
                 OnPropertyChanged(nameof(Attributes));
+                OnAttributesChanged(this, EventArgs.Empty);
             }
         }
 
@@ -42,6 +60,30 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// The views that depend on this entity list its attributes as they are now. A loaded
+        /// diagram's views keep the lists they were saved with.
+        /// </summary>
+        private void OnAttributesChanged(object sender, EventArgs e)
+        {
+            if (_isDeserializing) return;
+            foreach (var view in GetIncomingRelationships<DependencyViewModel>().Select(dependency => dependency.Source)
+                         .OfType<ViewDiagramItemViewModel>())
+                view.RefreshAttributes();
+        }
+
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            _isDeserializing = true;
+        }
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            _isDeserializing = false;
+        }
 
         public override string GetResourceStyleName()
         {

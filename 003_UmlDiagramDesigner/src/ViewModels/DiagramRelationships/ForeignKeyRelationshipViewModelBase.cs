@@ -19,14 +19,16 @@ namespace UmlDiagramDesigner.ViewModels.DiagramRelationships
 
         /// <summary>
         /// The key chosen in the relationship dialog; until one is chosen, the source entity's
-        /// attribute marked as a foreign key.
+        /// attribute marked as a foreign key that no other relationship of the source holds.
         /// </summary>
         public AttributeViewModel SourceForeignKey
         {
             get
             {
                 return _sourceForeignKey ??
-                       (Source as EntityDiagramItemViewModel)?.Attributes.FirstOrDefault(att => att.IsForeignKey);
+                       (Source as EntityDiagramItemViewModel)?.Attributes.FirstOrDefault(att => att.IsForeignKey &&
+                           !Source.GetOutgoingRelationships<ForeignKeyRelationshipViewModelBase>()
+                               .Any(other => other != this && other._sourceForeignKey == att));
             }
             set
             {

@@ -239,9 +239,9 @@ namespace UmlDiagramDesigner.ViewModels.InputForms
         {
             if (_relationship.Source is EntityDiagramItemViewModel entity)
             {
-                // If SourceForeignKey is null, a null entry is passed to the validator.
+                // With no key (no target primary key, or a view target), only the attributes are validated.
                 var validationResult = _entityValidator.Validate(entity.Attributes.Where(att => att != SourceForeignKey)
-                    .Union(new[] { SourceForeignKey })
+                    .Union(new[] { SourceForeignKey }.Where(key => key != null))
                     .ToArray());
 
                 if (!validationResult.Successful)
@@ -256,13 +256,13 @@ namespace UmlDiagramDesigner.ViewModels.InputForms
 
         /// <summary>
         /// For foreign key relationships, cancelling is allowed only once a valid key already
-        /// belongs to the source entity; this casts Source to an entity, so Source must be one.
+        /// belongs to the source entity; a source that is not an entity holds no key and may cancel.
         /// </summary>
         protected override bool CanCancel()
         {
-            if (_relationship is IForeignKeyRelationship)
+            if (_relationship is IForeignKeyRelationship && _relationship.Source is EntityDiagramItemViewModel entity)
             {
-                return SourceForeignKey != null && SourceForeignKey.IsValid() && ((EntityDiagramItemViewModel)_relationship.Source).Attributes.Contains(SourceForeignKey);
+                return SourceForeignKey != null && SourceForeignKey.IsValid() && entity.Attributes.Contains(SourceForeignKey);
             }
 
             return true;

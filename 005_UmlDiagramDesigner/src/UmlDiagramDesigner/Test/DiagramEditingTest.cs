@@ -3,6 +3,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
+using UmlDiagramDesigner.CodeGeneration;
+using UmlDiagramDesigner.CodeGeneration.ConcreteGenerators;
 using UmlDiagramDesigner.Core;
 using UmlDiagramDesigner.Core.Enums;
 using UmlDiagramDesigner.Test.Mocks;
@@ -137,6 +139,31 @@ namespace UmlDiagramDesigner.Test
         }
 
         [TestMethod]
+        public void Each_Foreign_Key_Relationship_Of_An_Entity_Ends_With_Its_Own_Key()
+        {
+            var order = AddEntity("Order", 0, 0);
+            var customer = AddEntity("Customer", 300, 0);
+            var product = AddEntity("Product", 0, 300);
+            foreach (var entity in new[] { order, customer, product })
+                entity.Attributes.Add(new AttributeViewModel { Name = "Id", DataType = DbDataType.Integer, IsPrimaryKey = true });
+            var toCustomer = (AssociationViewModel)_canvas.Connect(typeof(AssociationViewModel), order, customer);
+            toCustomer.Apply(MultiplicityType.ZeroToMany, MultiplicityType.One, null,
+                new AttributeViewModel { Name = "CustomerId", DataType = DbDataType.Integer, IsForeignKey = true });
+            var toProduct = (AssociationViewModel)_canvas.Connect(typeof(AssociationViewModel), order, product);
+
+            // The second relationship holds no key yet, so its dialog proposes one named from its own target.
+            Assert.IsNull(toProduct.SourceForeignKey);
+            toProduct.Apply(MultiplicityType.ZeroToMany, MultiplicityType.One, null,
+                new AttributeViewModel { Name = "ProductId", DataType = DbDataType.Integer, IsForeignKey = true });
+
+            Assert.AreEqual("CustomerId", toCustomer.SourceForeignKey.Name);
+            var sql = new SqlGenerator(new TablePerTypeGenerator(new MsSqlProperties()))
+                .GenerateCode(new Models.DiagramToDataModelConverter().Convert(_canvas));
+            StringAssert.Contains(sql, "ADD FOREIGN KEY (CustomerId)");
+            StringAssert.Contains(sql, "ADD FOREIGN KEY (ProductId)");
+        }
+
+        [TestMethod]
         public void A_View_Lists_The_Attributes_Of_The_Entities_It_Depends_On()
         {
             var order = AddEntity("Order", 0, 0);
@@ -154,6 +181,28 @@ namespace UmlDiagramDesigner.Test
             Assert.AreEqual(2, view.Attributes.Count);
             Assert.IsTrue(view.Attributes.Single(entry => entry.Source == order).IsSelected);
             Assert.IsFalse(view.Attributes.Single(entry => entry.Source == customer).IsSelected);
+        }
+
+        [TestMethod]
+        public void A_View_Follows_The_Attributes_Added_To_And_Removed_From_Its_Entities()
+        {
+            var order = AddEntity("Order", 0, 0);
+            var id = new AttributeViewModel { Name = "OrderId" };
+            var note = new AttributeViewModel { Name = "Note" };
+            order.Attributes = new ObservableCollection<AttributeViewModel> { id, note };
+            var view = (ViewDiagramItemViewModel)_canvas.AddItem(
+                new ToolboxItemViewModel { DiagramItemType = typeof(ViewDiagramItemViewModel), DefaultWidth = 100, DefaultHeight = 100 },
+                new Point(200, 300));
+            _canvas.Connect(typeof(DependencyViewModel), view, order);
+            view.Attributes[0].IsSelected = true;
+
+            var date = new AttributeViewModel { Name = "Date" };
+            order.Attributes.Add(date);
+            order.Attributes.Remove(note);
+
+            CollectionAssert.AreEqual(new[] { id, date }, view.Attributes.Select(entry => entry.Attribute).ToArray());
+            Assert.IsTrue(view.Attributes[0].IsSelected);
+            Assert.IsFalse(view.Attributes[1].IsSelected);
         }
 
         [TestMethod]
