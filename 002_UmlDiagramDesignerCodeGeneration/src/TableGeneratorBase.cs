@@ -1,5 +1,6 @@
 using UmlDiagramDesigner.CodeGeneration.Contracts;
 using UmlDiagramDesigner.CodeGeneration.Enums;
+using UmlDiagramDesigner.Core.Enums;
 using UmlDiagramDesigner.Data;
 using System.Text;
 using System.Collections.Generic;
@@ -67,6 +68,66 @@ namespace UmlDiagramDesigner.CodeGeneration
             }
 
             return triggerBuilder.ToString();
+        }
+
+        protected string GenerateJunctionTables(Class[] classes)
+        {
+            var junctionBuilder = new StringBuilder();
+            var isJunctionHeaderAdded = true;
+
+            foreach (var clazz in classes)
+            {
+                // A junction table is created only when both ends are ZeroToMany or OneToMany.
+                // Those keys get no column in GenerateAttributes.
+                foreach (
+                    var foreignKey in
+                        //Special case where many to many
+                        clazz.Compositions.Union(clazz.Aggregations)
+                            .Union(clazz.Associations).Where(fk=>(fk.SourceMultiplicity == MultiplicityType.ZeroToMany ||
+                                                                 fk.SourceMultiplicity == MultiplicityType.OneToMany) &&
+                                                                 (fk.TargetMultiplicity == MultiplicityType.ZeroToMany ||
+                                                                 fk.TargetMultiplicity == MultiplicityType.OneToMany)))
+                {
+                    if (isJunctionHeaderAdded)
+                    {
+                        junctionBuilder.AppendLine();
+                        junctionBuilder.AppendLine(GenerateComment("Generating junction tables"));
+                        junctionBuilder.AppendLine();
+                        isJunctionHeaderAdded = false;
+                    }
+                    junctionBuilder.AppendLine(GenerateJunctionTable(foreignKey));
+                }
+            }
+
+            return junctionBuilder.ToString();
+        }
+
+        /// <summary>
+        /// Named by concatenating the owner and referenced class names, then pluralizing. For
+        /// example, Student and Course give the plural of "StudentCourse". The owner must have a
+        /// primary key.
+        /// </summary>
+        private string GenerateJunctionTable(ForeignKeyConstraint foreignKey)
+        {
+            var builder = new StringBuilder();
+            var className = foreignKey.PartOf.Name + foreignKey.References.PartOf.Name;
+
+            builder.AppendLine($"CREATE TABLE {ValidateString(className.Pluralize())}");
+            builder.AppendLine("(");
+            builder.Append(
+                $"{ValidateString(foreignKey.PartOf.PrimaryKey.Name)} {SqlProperties.DataTypes[foreignKey.PartOf.PrimaryKey.DataType]} REFERENCES {ValidateString(foreignKey.PartOf.Name)} ({ValidateString(foreignKey.PartOf.PrimaryKey.Name)}),"
+                    .InsertTabsAtStartOfEachLine(1));
+            builder.Append(
+                $"{ValidateString(foreignKey.References.Name)} {SqlProperties.DataTypes[foreignKey.References.DataType]} REFERENCES {ValidateString(foreignKey.References.PartOf.Name)} ({ValidateString(foreignKey.References.Name)}),"
+                    .InsertTabsAtStartOfEachLine(1));
+            // The composite key over both referencing columns stops the same pair from being
+            // linked twice.
+            builder.Append(
+                $"PRIMARY KEY ({ValidateString(foreignKey.PartOf.PrimaryKey.Name)}, {ValidateString(foreignKey.References.Name)})"
+                    .InsertTabsAtStartOfEachLine(1));
+            builder.AppendLine(");");
+
+            return builder.ToString();
         }
 
         protected virtual string GenerateComment(string comment)

@@ -110,9 +110,8 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
 
 			foreach (var attribute in attributes)
 			{
-			    // Assigns the parameter to a field of the same camel-cased name, which is not the
-			    // PascalCase property written in GenerateAttributes.
-			    sb.AppendLine(string.Format("this.{0} = {1}{2}", DetermineNavPropertyName(attribute).ToCamelCase(),
+			    // Assigns the camel-cased parameter to the PascalCase property written in GenerateAttributes.
+			    sb.AppendLine(string.Format("this.{0} = {1}{2}", DetermineNavPropertyName(attribute),
 			        DetermineNavPropertyName(attribute).ToCamelCase(), GenerateLineEnd()));
 			}
 

@@ -35,15 +35,22 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
             
             sb.AppendLine();
 
-            // Sorting on "has ancestor" puts root classes first (false sorts before true), so
-            // their definitions come before subclasses that use them. Deeper chains are not
-            // ordered by depth.
-            foreach (var @class in diagram.Classes.OrderBy(cl => cl.Ancestor != null))
+            // Sorting on the number of ancestors puts every superclass before its subclasses, so
+            // their definitions come before subclasses that use them, at any depth.
+            foreach (var @class in diagram.Classes.OrderBy(CountAncestors))
             {
                 sb.AppendLine(GenerateClass(@class));
             }
 
             return sb.ToString();
+        }
+
+        private static int CountAncestors(Class @class)
+        {
+            var count = 0;
+            for (var ancestor = @class.Ancestor; ancestor != null; ancestor = ancestor.Ancestor)
+                count++;
+            return count;
         }
 
         protected override IList<string> RequiredNamespaces

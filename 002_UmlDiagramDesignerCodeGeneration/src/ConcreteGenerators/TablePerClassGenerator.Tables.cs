@@ -32,6 +32,8 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
                 builder.AppendLine(GenerateTable(@class));
             }
 
+            builder.AppendLine(GenerateJunctionTables(orderedClasses));
+
             var foreignKeys = orderedClasses.SelectMany(GetForeignKeyColumns).ToArray();
             if (foreignKeys.Any())
             {

@@ -95,9 +95,9 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
 
             foreach (var @class in combinedOfClasses)
             {
-                // When several classes in the hierarchy declare a primary key, the last one
-                // visited wins.
-                if (@class.PrimaryKey != null)
+                // When several classes in the hierarchy declare a primary key, the root's (the
+                // first one visited) is the table's key.
+                if (@class.PrimaryKey != null && combinedClass.PrimaryKey == null)
                 {
                     combinedClass.PrimaryKey = @class.PrimaryKey;
                 }

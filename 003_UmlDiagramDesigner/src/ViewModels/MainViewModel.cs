@@ -224,18 +224,26 @@ namespace UmlDiagramDesigner.ViewModels
         }
 
         /// <summary>
-        /// Checks the diagram and writes its code in the language to the file the user picks.
+        /// Checks the diagram and writes its code in the language to the file the user picks; what
+        /// cannot be converted, generated or written is shown.
         /// </summary>
         private void GenerateCode(LanguageToGenerate language)
         {
-            var generator = CreateGenerator(language);
-            var code = GenerateCode(generator);
-            if (code == null)
-                return;
+            try
+            {
+                var generator = CreateGenerator(language);
+                var code = GenerateCode(generator);
+                if (code == null)
+                    return;
 
-            var path = AskSaveFilePath?.Invoke(Canvas.Name ?? DiagramToDataModelConverter.DefaultDiagramName, generator.FileExtension);
-            if (path != null)
-                File.WriteAllText(path, code);
+                var path = AskSaveFilePath?.Invoke(Canvas.Name ?? DiagramToDataModelConverter.DefaultDiagramName, generator.FileExtension);
+                if (path != null)
+                    File.WriteAllText(path, code);
+            }
+            catch (Exception ex)
+            {
+                _dialogService.Display(ex, "Error occured while generating code.");
+            }
         }
 
         /// <summary>

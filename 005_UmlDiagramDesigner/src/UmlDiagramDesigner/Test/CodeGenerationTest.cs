@@ -33,6 +33,8 @@ namespace UmlDiagramDesigner.Test
             StringAssert.Contains(code, "public DateTime OrderDate { get; set; }");
             StringAssert.Contains(code, "public Customer CustomerId { get; set; }");
             StringAssert.Contains(code, "public OrderLine(");
+            // The composition's parameter is assigned to its property.
+            StringAssert.Contains(code, "this.OrderId = orderid;");
         }
 
         [TestMethod]
@@ -77,7 +79,8 @@ namespace UmlDiagramDesigner.Test
         {
             var code = new SqlGenerator(new TablePerHierarchyGenerator(new MsSqlProperties())).GenerateCode(GetOrderDiagram());
 
-            StringAssert.Contains(code, "CREATE TABLE \"Order\"");
+            // The root's key is the table's key.
+            StringAssert.Contains(code, $"CREATE TABLE \"Order\"{NewLine}({NewLine}\tOrderId int PRIMARY KEY,");
             StringAssert.Contains(code, "\tDeliveryTime time,");
             StringAssert.Contains(code, $"\tProductId int{NewLine});");
             Assert.IsFalse(code.Contains("CREATE TABLE ExpressOrder"));
@@ -91,8 +94,8 @@ namespace UmlDiagramDesigner.Test
             StringAssert.Contains(code, $"CREATE TABLE ExpressOrder{NewLine}({NewLine}\tExpressOrderId int PRIMARY KEY,{NewLine}\tOrderDate datetime2,{NewLine}\tDeliveryTime time,{NewLine}\tCustomerId int{NewLine});");
             StringAssert.Contains(code, $"ALTER TABLE ExpressOrder{NewLine}ADD FOREIGN KEY (CustomerId)");
             StringAssert.Contains(code, $"CREATE TRIGGER OrderInserted ON \"Order\"");
-            // Two to-many ends give no column in any table.
-            Assert.IsFalse(code.Contains("ProductId int,"));
+            // Two to-many ends give a junction table.
+            StringAssert.Contains(code, $"CREATE TABLE OrderProducts{NewLine}({NewLine}\tOrderId int REFERENCES \"Order\" (OrderId),");
         }
 
         [TestMethod]
@@ -158,6 +161,10 @@ namespace UmlDiagramDesigner.Test
                 var childAt = code.IndexOf("CREATE TABLE Child", StringComparison.Ordinal);
                 Assert.IsTrue(rootAt >= 0 && rootAt < childAt && childAt < code.IndexOf("CREATE TABLE GrandChild", StringComparison.Ordinal));
             }
+
+            var smallTalk = new SmallTalkGenerator(new SmallTalkProperties()).GenerateCode(new Diagram { Classes = classes });
+            var childDefinedAt = smallTalk.IndexOf("Root subclass: #Child", StringComparison.Ordinal);
+            Assert.IsTrue(childDefinedAt >= 0 && childDefinedAt < smallTalk.IndexOf("Child subclass: #GrandChild", StringComparison.Ordinal));
         }
 
         private static EntityDiagramItemViewModel AddEntity(CanvasViewModel canvas, string name, params AttributeViewModel[] attributes)

@@ -141,6 +141,15 @@ namespace UmlDiagramDesigner.Test
 
             _main.Canvas.Items.OfType<InheritanceViewModel>().Last().DeleteCommand.Execute(null);
             StringAssert.Contains(_main.GenerateCode(generator), "public class Order : Invoice");
+
+            // What the converter cannot convert is shown, and no file is written.
+            var view = _main.DropToolboxItem(_main.Toolbox.Single(tool => tool.DiagramItemType == typeof(ViewDiagramItemViewModel)), new Point(100, 400));
+            _main.Canvas.Connect(typeof(InheritanceViewModel), second, view);
+            var path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            _main.AskSaveFilePath = (name, extension) => path;
+            _main.GenerateCodeCommand.Execute(LanguageToGenerate.CSharp);
+            StringAssert.EndsWith(_dialog.Messages.Last(), "Inheritance must have a Target property of type EntityDiagramItemViewModel set.");
+            Assert.IsFalse(File.Exists(path));
         }
     }
 }

@@ -27,7 +27,7 @@ namespace UmlDiagramDesigner.Test.Mocks
 
         public void Display(Exception exception, string additionalInfo)
         {
-            Messages.Add(additionalInfo);
+            Messages.Add($"{additionalInfo} {exception.Message}");
         }
 
         public bool Ask(string question)
