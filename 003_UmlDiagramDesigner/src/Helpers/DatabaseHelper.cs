@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Threading.Tasks;
 using Microsoft.Data.Sqlite;
 using UmlDiagramDesigner.Core;
@@ -75,13 +76,14 @@ namespace UmlDiagramDesigner.Helpers
         }
 
         /// <summary>
-        /// Opens the database file named by Settings.DatabaseFile, creating the file when missing.
+        /// Opens the database file named by Settings.DatabaseFile, creating the file when missing;
+        /// a relative name is taken relative to the program's folder.
         /// </summary>
         public SqliteConnection OpenConnection()
         {
             var connection = new SqliteConnection(new SqliteConnectionStringBuilder
             {
-                DataSource = Settings.Default.DatabaseFile
+                DataSource = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Settings.Default.DatabaseFile)
             }.ToString());
             connection.Open();
             return connection;

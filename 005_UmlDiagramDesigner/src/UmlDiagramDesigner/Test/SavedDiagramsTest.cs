@@ -51,6 +51,29 @@ namespace UmlDiagramDesigner.Test
         }
 
         [TestMethod]
+        public void A_Relative_Database_Name_Lands_In_The_Programs_Folder()
+        {
+            var name = Guid.NewGuid() + ".sqlite";
+            var programFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, name);
+            var currentDirectory = Environment.CurrentDirectory;
+            Settings.Default.DatabaseFile = name;
+            Environment.CurrentDirectory = Path.GetTempPath();
+            try
+            {
+                DatabaseHelper.Instance.InitializeDbAsync().Wait();
+
+                Assert.IsTrue(File.Exists(programFile));
+                Assert.IsFalse(File.Exists(Path.Combine(Path.GetTempPath(), name)));
+            }
+            finally
+            {
+                Environment.CurrentDirectory = currentDirectory;
+                Microsoft.Data.Sqlite.SqliteConnection.ClearAllPools();
+                File.Delete(programFile);
+            }
+        }
+
+        [TestMethod]
         public void Save_List_Load_And_Delete_Diagrams()
         {
             Assert.IsTrue(DatabaseHelper.Instance.IsInitialized);

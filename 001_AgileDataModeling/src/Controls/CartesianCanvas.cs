@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-namespace UmlDiagramDesigner.Controls
+namespace AgileDataModeling.Controls
 {
     public class CartesianCanvas : Canvas
     {

@@ -1,4 +1,4 @@
-namespace UmlDiagramDesigner.Models.Connectors
+namespace AgileDataModeling.Models.Connectors
 {
     /// <summary>
     /// Declares no members and only provides a shared base type.
