@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Runtime.Serialization;
 using System.Windows;
 using System.Windows.Input;
 using Newtonsoft.Json;
@@ -143,9 +144,27 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
         [JsonIgnore]
         public int LowLink { get; set; }
 
+        /// <summary>
+        /// True while the item is being read: a loaded item keeps the lists it was saved with, as
+        /// its relationships are not yet linked to their ends.
+        /// </summary>
+        protected bool IsDeserializing { get; private set; }
+
         #endregion
 
         #region Methods
+
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            IsDeserializing = true;
+        }
+
+        [OnDeserialized]
+        private void OnDeserialized(StreamingContext context)
+        {
+            IsDeserializing = false;
+        }
 
         public IEnumerable<T> GetOutgoingRelationships<T>() where T : RelationshipViewModelBase
         {

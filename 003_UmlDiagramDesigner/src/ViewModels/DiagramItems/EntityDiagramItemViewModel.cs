@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Runtime.Serialization;
 using UmlDiagramDesigner.Models.Attributes;
 using UmlDiagramDesigner.ViewModels.DependentElements;
 using UmlDiagramDesigner.ViewModels.DiagramRelationships;
@@ -18,7 +17,6 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
 
         private ObservableCollection<AttributeViewModel> _attributes;
         private ObservableCollection<TriggerViewModel> _triggers = new ObservableCollection<TriggerViewModel>();
-        private bool _isDeserializing;
 
         #endregion
 
@@ -67,22 +65,10 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
         /// </summary>
         private void OnAttributesChanged(object sender, EventArgs e)
         {
-            if (_isDeserializing) return;
+            if (IsDeserializing) return;
             foreach (var view in GetIncomingRelationships<DependencyViewModel>().Select(dependency => dependency.Source)
                          .OfType<ViewDiagramItemViewModel>())
                 view.RefreshAttributes();
-        }
-
-        [OnDeserializing]
-        private void OnDeserializing(StreamingContext context)
-        {
-            _isDeserializing = true;
-        }
-
-        [OnDeserialized]
-        private void OnDeserialized(StreamingContext context)
-        {
-            _isDeserializing = false;
         }
 
         public override string GetResourceStyleName()

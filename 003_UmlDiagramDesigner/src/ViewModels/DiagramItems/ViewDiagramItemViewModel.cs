@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using System.Runtime.Serialization;
 using UmlDiagramDesigner.DTO;
 using UmlDiagramDesigner.Models.Attributes;
 using UmlDiagramDesigner.ViewModels.DiagramRelationships;
@@ -16,7 +15,6 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
         #region Fields
 
         private ObservableCollection<AttributeBySourceDTO> _attributes = new ObservableCollection<AttributeBySourceDTO>();
-        private bool _isDeserializing;
 
         #endregion
 
@@ -26,7 +24,7 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
         {
             Relationships.CollectionChanged += (sender, args) =>
             {
-                if (!_isDeserializing)
+                if (!IsDeserializing)
                     RefreshAttributes();
             };
         }
@@ -66,22 +64,6 @@ namespace UmlDiagramDesigner.ViewModels.DiagramItems
                         Source = entity,
                         IsSelected = previous.Any(entry => entry.Attribute == attribute && entry.IsSelected)
                     })));
-        }
-
-        /// <summary>
-        /// A loaded view keeps the attribute list it was saved with: while it is read, its
-        /// relationships are not yet linked to their ends.
-        /// </summary>
-        [OnDeserializing]
-        private void OnDeserializing(StreamingContext context)
-        {
-            _isDeserializing = true;
-        }
-
-        [OnDeserialized]
-        private void OnDeserialized(StreamingContext context)
-        {
-            _isDeserializing = false;
         }
 
         public override string GetResourceStyleName()
