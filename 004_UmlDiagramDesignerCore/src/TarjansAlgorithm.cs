@@ -145,23 +145,14 @@ namespace UmlDiagramDesigner.Core
 
         /// <summary>
         /// Drops single-vertex components, so a lone vertex is never reported, even with a link to
-        /// itself. Within each remaining component, vertices are grouped by LowLink, groups of one
-        /// are dropped, and each group is ordered by visit Index.
+        /// itself. Each remaining component is reported whole, ordered by visit Index.
         /// </summary>
         private IList<IList<IIndexedVertex>> OmitIndependentComponents(IEnumerable<IList<IIndexedVertex>> components)
         {
             var result = new List<IList<IIndexedVertex>>();
             foreach (var component in components.Where(component => component.Count > 1))
             {
-                result.AddRange(
-                    component.GroupBy(vertex => vertex.LowLink)
-                        .Where(g => g.Count() > 1)
-                        .Select(
-                        g =>
-                        g.Select(vertex => vertex)
-                            .OrderBy(v => v.Index)
-                            .ToList())
-                        .ToList());
+                result.Add(component.OrderBy(v => v.Index).ToList());
             }
 
 

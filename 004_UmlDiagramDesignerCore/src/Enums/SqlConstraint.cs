@@ -8,11 +8,11 @@ namespace UmlDiagramDesigner.Core.Enums
     [Flags]
     public enum SqlConstraint
     {
-        PrimaryKey,
-        ForeignKey,
-        NotNull,
-        Unique,
-        Check,
-        Default
+        PrimaryKey = 1,
+        ForeignKey = 2,
+        NotNull = 4,
+        Unique = 8,
+        Check = 16,
+        Default = 32
     }
 }

@@ -208,6 +208,29 @@ namespace UmlDiagramDesigner.Test
         }
 
         [TestMethod]
+        public void ThreeVertices_TwoCyclesSharingAVertex_SingleCycle()
+        {
+            IndexedVertexMock vertexA = new IndexedVertexMock();
+            IndexedVertexMock vertexB = new IndexedVertexMock();
+            IndexedVertexMock vertexC = new IndexedVertexMock();
+            vertexA.Neighbours.Add(new System.Tuple<IIndexedVertex, RelationshipViewModelBase>(vertexB, new InheritanceRelationshipMock()));
+            vertexB.Neighbours.Add(new System.Tuple<IIndexedVertex, RelationshipViewModelBase>(vertexA, new InheritanceRelationshipMock()));
+            vertexB.Neighbours.Add(new System.Tuple<IIndexedVertex, RelationshipViewModelBase>(vertexC, new InheritanceRelationshipMock()));
+            vertexC.Neighbours.Add(new System.Tuple<IIndexedVertex, RelationshipViewModelBase>(vertexB, new InheritanceRelationshipMock()));
+
+            IIndexedGraph graph = new IndexedGraphMock
+            {
+                Vertices = new List<IIndexedVertex> { vertexA, vertexB, vertexC }
+            };
+
+            var cycles = _tarjan.DetectCycles<InheritanceRelationshipMock>(graph);
+
+            // C ends with a different low-link than A and B, yet all three form one component.
+            Assert.AreEqual(1, cycles.Count, "There should be a single cycle.");
+            CollectionAssert.AreEqual(new IIndexedVertex[] { vertexA, vertexB, vertexC }, cycles.First().ToArray());
+        }
+
+        [TestMethod]
         public void SixVertices_SixConnections_TwoCycles()
         {
             IndexedVertexMock vertexA = new IndexedVertexMock();
