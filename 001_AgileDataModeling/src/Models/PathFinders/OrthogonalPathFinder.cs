@@ -106,7 +106,7 @@ namespace AgileDataModeling.Models.PathFinders
                 // first bend's Y, giving (0,10) then (10,10) for the same example.
                 case RelativePosition.Away:
                     straightPath.Insert(1, new Point(straightPath[0].X, (straightPath[0].Y + straightPath[1].Y) / 2));
-                    straightPath.Insert(2, new Point(straightPath[1].X, straightPath[2].Y));
+                    straightPath.Insert(2, new Point(straightPath[2].X, straightPath[1].Y));
                     break;
                 // With no known relative position the two-point straight path is returned
                 // unchanged.
