@@ -60,9 +60,6 @@ namespace UmlDiagramDesigner.Helpers
                     }
 
                     IsInitialized = true;
-                    // An exception thrown by a completion handler lands in the catch below, so one
-                    // call can raise both events and end with the flag reset.
-                    RaiseInitializationCompletedEvent();
                 }
                 catch (Exception e)
                 {
@@ -71,7 +68,12 @@ namespace UmlDiagramDesigner.Helpers
                     // false.
                     DisposeDb();
                     RaiseInitializationFailedEvent();
+                    return;
                 }
+
+                // Raised outside the try, so a completion handler's exception is not taken for a
+                // failed initialization.
+                RaiseInitializationCompletedEvent();
             });
         }
 

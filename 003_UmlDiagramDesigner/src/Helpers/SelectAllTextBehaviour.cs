@@ -1,4 +1,5 @@
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Interactivity;
 using System.Windows;
 
@@ -21,7 +22,7 @@ namespace UmlDiagramDesigner.Helpers
             // Focus selects all text. The mouse-up handler selects all after every left click as
             // well, so clicking into a box that already has focus also selects the whole text.
             AssociatedObject.GotFocus += OnTextBoxGotFocus;
-            AssociatedObject.PreviewMouseLeftButtonUp += (sender, args) => AssociatedObject.SelectAll();
+            AssociatedObject.PreviewMouseLeftButtonUp += OnTextBoxPreviewMouseLeftButtonUp;
         }
 
         /// <summary>
@@ -33,6 +34,7 @@ namespace UmlDiagramDesigner.Helpers
         protected override void OnDetaching()
         {
             AssociatedObject.GotFocus -= OnTextBoxGotFocus;
+            AssociatedObject.PreviewMouseLeftButtonUp -= OnTextBoxPreviewMouseLeftButtonUp;
             base.OnDetaching();
         }
 
@@ -42,6 +44,11 @@ namespace UmlDiagramDesigner.Helpers
         /// <param name="sender">The sender object.</param>
         /// <param name="e">The <see cref="RoutedEventArgs"/> instance containing the event data.</param>
         private void OnTextBoxGotFocus(object sender, RoutedEventArgs e)
+        {
+            AssociatedObject.SelectAll();
+        }
+
+        private void OnTextBoxPreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
             AssociatedObject.SelectAll();
         }

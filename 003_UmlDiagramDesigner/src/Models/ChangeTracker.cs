@@ -58,7 +58,7 @@ namespace UmlDiagramDesigner.Models
                 {
                     serializer.Serialize(new BsonWriter(memoryStream), value);
                     // The string is only compared with the stored one for equality.
-                    return Encoding.UTF8.GetString(hashAlgo.ComputeHash(memoryStream.ToArray()));
+                    return Convert.ToBase64String(hashAlgo.ComputeHash(memoryStream.ToArray()));
                 }
             }            
         }

@@ -39,24 +39,21 @@ namespace UmlDiagramDesigner.ViewModels
 
         /// <summary>
         /// If the database is still initializing, the list stays empty until
-        /// InitializationCompleted fires; the handler is subscribed in both cases and is never
-        /// removed.
+        /// InitializationCompleted fires; the handler is subscribed only then and removes itself
+        /// when it runs.
         /// </summary>
         public SavedDiagramsViewModel()
         {
             if (!DatabaseHelper.Instance.IsInitialized)
+            {
                 IsDbInitialized = false;
+                DatabaseHelper.Instance.InitializationCompleted += OnDbInitializationCompleted;
+            }
             else
             {
                 IsDbInitialized = true;
                 FetchDiagramsFromDatabase();
             }
-
-            DatabaseHelper.Instance.InitializationCompleted += (sender, args) =>
-            {
-                IsDbInitialized = true;
-                FetchDiagramsFromDatabase();
-            };
         }
 
         /// <summary>
@@ -65,18 +62,15 @@ namespace UmlDiagramDesigner.ViewModels
         public SavedDiagramsViewModel(CanvasViewModel diagram)
         {
             if (!DatabaseHelper.Instance.IsInitialized)
+            {
                 IsDbInitialized = false;
+                DatabaseHelper.Instance.InitializationCompleted += OnDbInitializationCompleted;
+            }
             else
             {
                 IsDbInitialized = true;
                 FetchDiagramsFromDatabase();
             }
-
-            DatabaseHelper.Instance.InitializationCompleted += (sender, args) =>
-            {
-                IsDbInitialized = true;
-                FetchDiagramsFromDatabase();
-            };
 
             _diagramToSave = diagram;
         }
@@ -240,6 +234,13 @@ namespace UmlDiagramDesigner.ViewModels
             if (diagrams == null) return;
 
             SavedDiagrams = new ObservableCollection<DiagramNameAndItemCountDTO>(diagrams);
+        }
+
+        private void OnDbInitializationCompleted(object sender, EventArgs args)
+        {
+            DatabaseHelper.Instance.InitializationCompleted -= OnDbInitializationCompleted;
+            IsDbInitialized = true;
+            FetchDiagramsFromDatabase();
         }
 
         private void RaiseDiagramLoadedEvent(CanvasViewModel diagram)
