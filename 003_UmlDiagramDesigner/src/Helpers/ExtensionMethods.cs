@@ -118,7 +118,7 @@ namespace UmlDiagramDesigner.Helpers
                 return points;
 
             // Create points for horizontal lines
-            var horizontalModule = rectangle.Width%step;
+            var horizontalRemainder = rectangle.Width%step;
             // Top and bottom edges get a point every step from the left. Example: X 0, width 25,
             // step 10 gives X 0, 10 and 20 on both edges, and 25 % 10 = 5 adds the top-right
             // corner at X 25.
@@ -128,7 +128,7 @@ namespace UmlDiagramDesigner.Helpers
                 points.Add(new Point(i, rectangle.Location.Y + rectangle.Height));
             }
 
-            if (horizontalModule != 0)
+            if (horizontalRemainder != 0)
                 points.Add(new Point(
                     rectangle.Location.X + rectangle.Width,
                     rectangle.Location.Y));
@@ -169,11 +169,11 @@ namespace UmlDiagramDesigner.Helpers
                 // keeps offsets 30 to 70, five points. Under height 10 the band shrinks to the
                 // top, keeping only the top-right corner.
                 case RelativePosition.OnTheLeft:
-                    var verticalLeftRightNineteenthgModule = rectangle.Height/10;
+                    var verticalLeftRightTenth = rectangle.Height/10;
                     for (double i = rectangle.Location.Y; i < rectangle.Location.Y + rectangle.Height; i += step)
                     {
-                        if (i < rectangle.Location.Y + verticalLeftRightNineteenthgModule*3 ||
-                            i > rectangle.Location.Y + verticalLeftRightNineteenthgModule*7)
+                        if (i < rectangle.Location.Y + verticalLeftRightTenth*3 ||
+                            i > rectangle.Location.Y + verticalLeftRightTenth*7)
                             continue;
 
                         points.Add(new Point(
@@ -187,11 +187,11 @@ namespace UmlDiagramDesigner.Helpers
                     break;
                 // Lies right of the other: same band on the left edge.
                 case RelativePosition.OnTheRight:
-                    var verticalRightLeft = rectangle.Height/10;
+                    var verticalRightLeftTenth = rectangle.Height/10;
                     for (double i = rectangle.Location.Y; i < rectangle.Location.Y + rectangle.Height; i += step)
                     {
-                        if (i < rectangle.Location.Y + verticalRightLeft*3 ||
-                            i > rectangle.Location.Y + verticalRightLeft*7)
+                        if (i < rectangle.Location.Y + verticalRightLeftTenth*3 ||
+                            i > rectangle.Location.Y + verticalRightLeftTenth*7)
                             continue;
 
                         points.Add(new Point(
@@ -204,11 +204,11 @@ namespace UmlDiagramDesigner.Helpers
                 // Lies below the other: points on the top edge within 15% to 85% of the width.
                 // Width 200 gives X offsets 30 to 170.
                 case RelativePosition.Below:
-                    var horizontalBottomNineteenthgModule = rectangle.Width/20;
+                    var horizontalBottomTwentieth = rectangle.Width/20;
                     for (double i = rectangle.Location.X; i < rectangle.Location.X + rectangle.Width; i += step)
                     {
-                        if (i < rectangle.Location.X + horizontalBottomNineteenthgModule*3||
-                            i > rectangle.Location.X + horizontalBottomNineteenthgModule * 17)
+                        if (i < rectangle.Location.X + horizontalBottomTwentieth*3||
+                            i > rectangle.Location.X + horizontalBottomTwentieth * 17)
                             continue;
 
                         points.Add(new Point(
@@ -220,11 +220,11 @@ namespace UmlDiagramDesigner.Helpers
                     break;
                 // Lies above the other: same band on the bottom edge.
                 case RelativePosition.Above:
-                    var horizontalTopNineteenthgModule = rectangle.Width / 20;
+                    var horizontalTopTwentieth = rectangle.Width / 20;
                     for (double i = rectangle.Location.X; i < rectangle.Location.X + rectangle.Width; i += step)
                     {
-                        if (i < rectangle.Location.X + horizontalTopNineteenthgModule * 3 ||
-                            i > rectangle.Location.X + horizontalTopNineteenthgModule * 17)
+                        if (i < rectangle.Location.X + horizontalTopTwentieth * 3 ||
+                            i > rectangle.Location.X + horizontalTopTwentieth * 17)
                             continue;
 
                         points.Add(new Point(

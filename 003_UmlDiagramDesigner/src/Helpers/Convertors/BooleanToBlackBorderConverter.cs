@@ -13,8 +13,8 @@ namespace UmlDiagramDesigner.Helpers.Convertors
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var isSelected = (bool) value;
-            var newParameter = parameter as SolidColorBrush;
-            return isSelected ? new SolidColorBrush(Colors.Black) : newParameter ?? new SolidColorBrush(Colors.Transparent);
+            var parameterBrush = parameter as SolidColorBrush;
+            return isSelected ? new SolidColorBrush(Colors.Black) : parameterBrush ?? new SolidColorBrush(Colors.Transparent);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
