@@ -27,8 +27,7 @@ namespace UmlDiagramDesigner.Core
             {
                 var list = new List<ReceiverAction>();
                 list.Add(new ReceiverAction(receiver, o => action((T) o)));
-                var recipientsOfSubclassesAction = list;
-                RegisteredRecipients.Add(typeof (T), recipientsOfSubclassesAction);
+                RegisteredRecipients.Add(typeof (T), list);
             }
         }
 

@@ -123,15 +123,15 @@ namespace UmlDiagramDesigner.CodeGeneration.ConcreteGenerators
 
             foreach (var attribute in @class.Attributes)
             {
-                builder.AppendLine($"{ValidateString(attribute.Name)} {SqlProperties.DataTypes[(attribute).DataType]} {""},");
+                builder.AppendLine($"{ValidateString(attribute.Name)} {SqlProperties.DataTypes[attribute.DataType]} ,");
             }
 
-            foreach (var specialization in @class.Aggregations.Union(@class.Associations).Union(@class.Compositions)
+            foreach (var foreignKey in @class.Aggregations.Union(@class.Associations).Union(@class.Compositions)
                 .Where(fk=>fk.TargetMultiplicity == MultiplicityType.ZeroToOne ||
                            fk.TargetMultiplicity == MultiplicityType.One))
             {
                 builder.AppendLine(
-                    $"{ValidateString(specialization.Name)} {SqlProperties.DataTypes[specialization.DataType]},");
+                    $"{ValidateString(foreignKey.Name)} {SqlProperties.DataTypes[foreignKey.DataType]},");
             }
 
             // The child's key column is named "<ChildName>Id", the column GenerateForeignKeys

@@ -246,14 +246,14 @@ namespace UmlDiagramDesigner.Models
             }
 
             EntityDiagramItemViewModel target = relationship.Target as EntityDiagramItemViewModel;
-            EntityDiagramItemViewModel some = relationship.Source as EntityDiagramItemViewModel;
+            EntityDiagramItemViewModel sourceEntity = relationship.Source as EntityDiagramItemViewModel;
 
             if (target == null)
             {
                 throw new ArgumentException("Target property of relationship has to be of type EntityDiagramItemViewModel");
             }
 
-            if (some == null)
+            if (sourceEntity == null)
             {
                 throw new ArgumentException("Source property of relationship has to be of type EntityDiagramItemViewModel");
             }
@@ -271,7 +271,7 @@ namespace UmlDiagramDesigner.Models
                 TargetMultiplicity = relationship.TargetMultiplicity,
                 References = ConvertToPrimaryKey(
                     target.Attributes.First(att => att.IsPrimaryKey), 
-                    ConvertToClass((EntityDiagramItemViewModel)relationship.Target))
+                    ConvertToClass(target))
             };
 
             return result;

@@ -199,14 +199,12 @@ namespace UmlDiagramDesigner.ViewModels.InputForms
         /// </summary>
         private Dictionary<Type, Func<RelationshipShapeBase>> CreateShapesByTypeDictionary()
         {
-            var d = new Dictionary<Type, Func<RelationshipShapeBase>>
+            return new Dictionary<Type, Func<RelationshipShapeBase>>
             {
                 { typeof(AssociationViewModel), () => new AssociationShape()},
                 { typeof(AggregationViewModel), () => new AggregationShape()},
                 { typeof(CompositionViewModel), () => new CompositionShape()},
             };
-
-            return d;
         }
 
         private RelationshipShapeBase CreateRelationshipShape()
