@@ -9,13 +9,13 @@ namespace UmlDiagramDesigner.Test
     public class CSharpGeneratorTest : CodeGenerationTestBase
     {
         [TestMethod]
-        public void Test()
+        public void Order_Diagram_Generates_Table_Per_Type_Sql()
         {
             var model = GetOrderDiagram();
             // Table-per-type mapping with MS SQL settings.
             var generator = new SqlGenerator(new TablePerTypeGenerator(new MsSqlProperties()));
             // The test passes as long as loading, conversion and generation throw no exception.
-            var generatedCode = generator.GenerateCode(model);
+            generator.GenerateCode(model);
         }
     }
 }

@@ -42,9 +42,7 @@ namespace UmlDiagramDesigner.Test.Mocks
         {
             // The array is a snapshot, so neighbours added later are not seen, unlike the other
             // overloads, whose deferred queries re-read Neighbours on each enumeration.
-            IIndexedVertex[] neighbours = Neighbours.Where(n => n.Item2 is T).Select(n => n.Item1).ToArray();
-
-            return neighbours;
+            return Neighbours.Where(n => n.Item2 is T).Select(n => n.Item1).ToArray();
         }
     }
 }
