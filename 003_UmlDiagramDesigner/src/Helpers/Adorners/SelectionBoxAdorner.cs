@@ -40,7 +40,7 @@ namespace UmlDiagramDesigner.Helpers.Adorners
                 // A release that never produced a mouse-up here is caught on the next move, and
                 // the box goes without selecting.
                 if (IsMouseCaptured) ReleaseMouseCapture();
-                RemoveAllAdorners(AdornerLayer.GetAdornerLayer(AdornedElement));
+                RemoveFromLayer(AdornerLayer.GetAdornerLayer(AdornedElement));
             }
             e.Handled = true;
         }
@@ -49,7 +49,7 @@ namespace UmlDiagramDesigner.Helpers.Adorners
         {
             if (IsMouseCaptured) ReleaseMouseCapture();
             var layer = AdornerLayer.GetAdornerLayer(AdornedElement);
-            RemoveAllAdorners(layer);
+            RemoveFromLayer(layer);
             // A click with no movement leaves no end point, so nothing is selected.
             if(SelectedRectangle != null) _canvasViewModel.SelectItemsInSelectionBoxCommand.Execute(SelectedRectangle.Value);
             if (!AdornedElement.IsFocused) AdornedElement.Focus();
@@ -65,7 +65,7 @@ namespace UmlDiagramDesigner.Helpers.Adorners
             if(_startPoint != null && _endPoint != null) drawingContext.DrawRectangle(_fillBrush, _stroke, new Rect(_startPoint.Value, _endPoint.Value));
         }
 
-        private void RemoveAllAdorners(AdornerLayer layer)
+        private void RemoveFromLayer(AdornerLayer layer)
         {
             layer.Remove(this);
         }
